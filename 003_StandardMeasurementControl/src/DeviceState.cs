@@ -1,0 +1,10 @@
+namespace StandardMeasurementControl
+{
+    public enum DeviceState
+    {
+        Idle,
+        Stabilization,
+        Stable,
+        Measuring,
+    }
+}
