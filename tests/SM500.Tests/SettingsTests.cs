@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using SM500;
 using Xunit;
 
@@ -8,6 +10,8 @@ namespace SM500.Tests
         [Fact]
         public void SettingsClassTakesTheStoredSettings()
         {
+            // read through the program's own App.config, as the program does
+            AppDomain.CurrentDomain.SetData("APP_CONFIG_FILE", Path.Combine(AppContext.BaseDirectory, "SM500.dll.config"));
             SettingsClass settings = new SettingsClass();
 
             Assert.False(settings.WebServer_Enabled);
