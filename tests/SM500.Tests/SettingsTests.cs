@@ -19,8 +19,8 @@ namespace SM500.Tests
             Assert.Equal("127.0.0.1", settings.WebServer_Address);
             Assert.True(settings.General_AutoLog);
             Assert.Equal("", settings.General_LogDir);
-            Assert.Equal("Galbeno", settings.General_Company_Line1);
             Assert.Equal("SM 500", settings.General_Company_Line2);
+            Assert.Equal("Sample Street 1", settings.General_Company_Line3);
             Assert.Equal("Fax : +00 0000 0000-000", settings.General_Company_Line6);
         }
     }
