@@ -50,7 +50,7 @@ namespace SM500
 
       if(m_Settings.WebServer_Enabled)
       {
-        tbStatus.Text = "Web server: " + m_WebServer.InitServer();
+        tbStatus.Text = String.Format("Web server: http://{0}:{1}/", m_WebServer.InitServer(), m_Settings.WebServer_Port);
         m_WebServer.SerialNumber = m_Instrument.Settings.SerialNumber;
         m_WebServer.O2Ref = m_Instrument.Settings.O2ref;
         m_WebServer.FilterOffset = m_Instrument.Settings.FilterOffset;
