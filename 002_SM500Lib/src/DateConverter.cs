@@ -23,7 +23,7 @@ namespace SM500Lib
             DateTime date = DateTime.MinValue;
 
             // need to set offset
-            if (DateTime.Now.IsDaylightSavingTime()) offset = 3600;
+            offset = DateTime.Now.IsDaylightSavingTime() ? 3600 : 0;
 
             try
             {
@@ -31,7 +31,7 @@ namespace SM500Lib
                 seconds = System.Convert.ToInt64(value) - offset;
 
                 // calculate date for local time
-                DateTime stamp = DateTime.Parse("01.01.1970 00:00:00");
+                DateTime stamp = DateTime.Parse("01.01.1970 00:00:00", System.Globalization.CultureInfo.InvariantCulture);
                 date = DateTime.FromFileTime((10000000 * seconds) + new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime());
             }
             catch
@@ -54,7 +54,7 @@ namespace SM500Lib
             DateTime date = DateTime.MinValue;
 
             // need to set offset
-            if (DateTime.Now.IsDaylightSavingTime()) offset = 3600;
+            offset = DateTime.Now.IsDaylightSavingTime() ? 3600 : 0;
 
             int seconds = 0;
             try
@@ -64,6 +64,7 @@ namespace SM500Lib
             }
             catch
             {
+                return null;
             }
 
             return seconds;

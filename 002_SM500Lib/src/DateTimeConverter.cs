@@ -25,13 +25,13 @@ namespace SM500Lib
             try
             {
                 // need to set offset
-                if (DateTime.Now.IsDaylightSavingTime()) offset = 3600;
+                offset = DateTime.Now.IsDaylightSavingTime() ? 3600 : 0;
 
                 // convert to local time
                 seconds = System.Convert.ToInt64(value) - offset;
 
                 // calculate date for local time
-                DateTime stamp = DateTime.Parse("01.01.1970 00:00:00");
+                DateTime stamp = DateTime.Parse("01.01.1970 00:00:00", System.Globalization.CultureInfo.InvariantCulture);
                 date = DateTime.FromFileTime((10000000 * seconds) + new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime());
             }
             catch
@@ -78,7 +78,7 @@ namespace SM500Lib
             try
             {
                 // need to set offset
-                if (DateTime.Now.IsDaylightSavingTime()) offset = 3600;
+                offset = DateTime.Now.IsDaylightSavingTime() ? 3600 : 0;
 
                 // convert to local time
                 seconds = System.Convert.ToInt64(value) - offset;
@@ -115,8 +115,8 @@ namespace SM500Lib
                     filetime = ((DateTime)value).ToFileTime();          // the filetime contains daylight saving time
                     datetime = new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime();
                     filetime -= datetime;
-                    spantime = (UInt32)(filetime / 10000000);
-                    date = DateTime.FromFileTime(spantime);     // the local date, correct offset from above
+                    spantime = checked((UInt32)(filetime / 10000000));
+                    date = DateTime.FromFileTime(10000000L * spantime + datetime);     // the local date, correct offset from above
                     if (date.IsDaylightSavingTime())
                     {
                        spantime += 3600; // remove daylight stuff
@@ -136,8 +136,8 @@ namespace SM500Lib
                     filetime = DateTime.Parse((string)value).ToFileTime();          // the filetime contains daylight saving time
                     datetime = new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime();
                     filetime -= datetime;
-                    spantime = (UInt32)(filetime / 10000000);
-                    date = DateTime.FromFileTime(spantime);     // the local date, correct offset from above
+                    spantime = checked((UInt32)(filetime / 10000000));
+                    date = DateTime.FromFileTime(10000000L * spantime + datetime);     // the local date, correct offset from above
                     if (date.IsDaylightSavingTime())
                     {
                         spantime += 3600; // remove daylight stuff
