@@ -44,7 +44,7 @@ namespace SM500Lib
                 wert = System.Convert.ToInt16(value);
 
                 // there is a divider
-                if (parameter != null)
+                if (!string.IsNullOrEmpty(param))
                 {
                     devider = System.Convert.ToDouble(param);
                 }
@@ -83,24 +83,28 @@ namespace SM500Lib
 
             try
             {
-                wert = System.Convert.ToDouble(value);
-
                 // there is a parameter
                 if (parameter != null)
                 {
                     string[] param = parameter.ToString().Split(':');
+
+                    // get rid off the format shown behind the value
+                    if (param[0].Trim().Length > 0)
+                        value = value.ToString().Replace(param[0].Trim(), "");
 
                     // there is a second parameter
                     if (param.Length > 1)
                         devider = System.Convert.ToDouble(param[1]);
                 }
 
+                wert = System.Convert.ToDouble(value, culture);
             }
             catch
             {
+                return null;
             }
 
-            return (short)(wert * devider);
+            return (short)Math.Round(wert * devider);
         }
 
         #endregion

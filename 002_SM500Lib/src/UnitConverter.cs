@@ -17,7 +17,7 @@ namespace SM500Lib
             {
                 szParameter = szParameter.Replace("mg/m", "g/m");
                 szParameter += ".000"; // hack to show more digits
-                                       // default internal unit for value is ug/m3
+                                       // default internal unit for value is mg/m3
                                        // so, we need to devide by one thousand
                 faktor = 0.001f;
             }
@@ -57,22 +57,31 @@ namespace SM500Lib
         {
             // get rid off parameter string
 
+            double faktor = 1;
             string strFormat = null;
             try
             {
                 if (parameter != null)
                 {
-                    string[] strings = parameter.ToString().Split(':');
-                    // there is a second parameter
-                    if (strings.Length > 1)
+                    string szParameter = parameter.ToString();
+                    if (szParameter.Contains("mg/m"))
                     {
-                        strFormat = strings[0].Replace(" ", "");
+                        // shown in g/m3, so we need to multiply by one thousand
+                        szParameter = szParameter.Replace("mg/m", "g/m");
+                        faktor = 1000;
+                    }
+
+                    string[] strings = szParameter.Split(':');
+                    // there is a unit before the format
+                    strFormat = strings[0].Replace(" ", "");
+                    if (strFormat.Length > 0)
+                    {
                         value = value.ToString().Replace(strFormat, "");
                     }
                 }
 
-                double wert = System.Convert.ToDouble(value);
-                return (double)(wert);
+                double wert = System.Convert.ToDouble(value, culture);
+                return (double)(wert * faktor);
 
             }
             catch (Exception)
