@@ -32,7 +32,7 @@ namespace SM500
       double retVal = 0;
       try
       {
-        retVal = Double.Parse(value.ToString());
+        retVal = Double.Parse(value.ToString(), culture);
       }
       catch
       {

@@ -17,7 +17,7 @@ namespace SM500
       if(value != null)
       {
         TimeSpan span = (TimeSpan)value;
-        strSerial = span.Hours.ToString("00") + ":" + span.Minutes.ToString("00") + ":" + span.Seconds.ToString("00");
+        strSerial = ((int)span.TotalHours).ToString("00") + ":" + span.Minutes.ToString("00") + ":" + span.Seconds.ToString("00");
       }
 
       return strSerial;
@@ -42,7 +42,9 @@ namespace SM500
             retValue = new TimeSpan(h, m, s);
           }
           catch
-          { }
+          {
+            return DependencyProperty.UnsetValue;
+          }
         }
       }
 

@@ -30,7 +30,7 @@ namespace SM500
 
       // user entered a string
       String vals = value.ToString();
-      DateTime.TryParse(vals, out retValue);
+      DateTime.TryParseExact(vals, "d/M/yyyy", culture, DateTimeStyles.None, out retValue);
 
       return retValue;
     }
