@@ -158,6 +158,7 @@ namespace SM500
         {
           if(m_Listener != null)
           {
+            m_Listener.Close();
             m_Listener = null;
             m_IsRunning = false;
           }
@@ -190,6 +191,8 @@ namespace SM500
     // http server thread
     private void HandleRequest(IAsyncResult result)
     {
+      // the listener that took this request, m_Listener may be stopped or replaced meanwhile
+      HttpListener listener = (HttpListener)result.AsyncState;
       if(IsRunning && m_Listener != null)
       {
         HttpListenerContext context = null;
@@ -197,7 +200,7 @@ namespace SM500
 
         try
         {
-          context = m_Listener.EndGetContext(result);
+          context = listener.EndGetContext(result);
         }
         catch(Exception ex)
         {
@@ -244,8 +247,21 @@ namespace SM500
               context.Response.Close();
             }
           }
-          // restart thread
-          m_Listener.BeginGetContext(HandleRequest, m_Listener);
+          else
+            context.Response.Close();
+        }
+
+        // restart thread
+        if(!abort)
+        {
+          try
+          {
+            listener.BeginGetContext(HandleRequest, listener);
+          }
+          catch(Exception)
+          {
+            // server was stopped meanwhile
+          }
         }
       }
     }
@@ -265,7 +281,7 @@ namespace SM500
         doc = doc.Replace("##TITLE_SERIAL##", "");
 
       // create string for minimal http response
-      HttpMeasReasponse = String.Empty;
+      string measResponse = String.Empty;
 
       // replace values
       try
@@ -276,14 +292,14 @@ namespace SM500
         for(int i = 0; i < count; i++)
         {
           doc = doc.Replace("value_" + ((WebServerTable)i).ToString(), ValueTable[i]);
-          HttpMeasReasponse = HttpMeasReasponse + ValueTable[i] + "|";
+          measResponse = measResponse + ValueTable[i] + "|";
         }
       }
       catch(Exception ex)
       { } // preven exceptions caused when replacing values, just show what we have
 
       // remove last |
-      HttpMeasReasponse = HttpMeasReasponse.Remove(HttpMeasReasponse.Length - 1);
+      HttpMeasReasponse = measResponse.Remove(measResponse.Length - 1);
 
       HttpResponse = doc;
 
@@ -422,7 +438,7 @@ namespace SM500
       ValueTable[(int)WebServerTable.Status] = status_string;
 
       // create string for minimal http response
-      HttpMeasReasponse = String.Empty;
+      string measResponse = String.Empty;
 
       // replace values
       int count = Enum.GetNames(typeof(WebServerTable)).Length;
@@ -431,11 +447,11 @@ namespace SM500
       for(int i = 0; i < count; i++)
       {
         doc = doc.Replace("value_" + ((WebServerTable)i).ToString(), ValueTable[i]);
-        HttpMeasReasponse = HttpMeasReasponse + ValueTable[i] + "|";
+        measResponse = measResponse + ValueTable[i] + "|";
       }
 
       // remove last |
-      HttpMeasReasponse = HttpMeasReasponse.Remove(HttpMeasReasponse.Length - 1);
+      HttpMeasReasponse = measResponse.Remove(measResponse.Length - 1);
 
       // save in string
       HttpResponse = doc;
