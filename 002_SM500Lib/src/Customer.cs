@@ -4,7 +4,7 @@ namespace SM500Lib
 {
     /// <summary>
     /// A stored customer measurement record. Under [Serializable] all instance fields take part in
-    /// serialization, and that includes the backing field of PropertyChanged. Setters store values
+    /// serialization, but for the backing field of PropertyChanged. Setters store values
     /// unchanged, with no rounding or range check, and always raise PropertyChanged.
     /// </summary>
     [Serializable]
@@ -395,6 +395,7 @@ namespace SM500Lib
         #endregion
 
         #region INotifyPropertyChanged members
+        [field: NonSerialized]
         public event System.ComponentModel.PropertyChangedEventHandler  PropertyChanged;
         
         /// <summary>

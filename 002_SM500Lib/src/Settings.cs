@@ -423,7 +423,7 @@ namespace SM500Lib
 
             set
             {
-                _O2ref = (float)Math.Round(value);
+                _O2ref = (float)Math.Round(value, 1);
                 Notify("O2ref");
             }
 
