@@ -22,31 +22,31 @@ namespace SM500Lib
             add
             {
                 PropertyChangedEventHandler current = propertyChanged;
-                PropertyChangedEventHandler prp;
+                PropertyChangedEventHandler previous;
                 do
                 {
-                    prp = current;
-                    PropertyChangedEventHandler cmb = (PropertyChangedEventHandler)Delegate.Combine(prp, value);
+                    previous = current;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
                     // CompareExchange returns the value it found. If another thread changed the
-                    // field meanwhile, that value differs from prp and the loop retries with it,
+                    // field meanwhile, that value differs from previous and the loop retries with it,
                     // so a concurrent add or remove is not lost.
-                    current = global::System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref propertyChanged, cmb, prp);
+                    current = System.Threading.Interlocked.CompareExchange(ref propertyChanged, updated, previous);
                 }
-                while (!ReferenceEquals(current, prp));
+                while (!ReferenceEquals(current, previous));
             }
             remove
             {
                 PropertyChangedEventHandler current = propertyChanged;
-                PropertyChangedEventHandler prp;
+                PropertyChangedEventHandler previous;
                 do
                 {
-                    prp = current;
+                    previous = current;
                     // Removing a handler that was never added leaves the list as it was. Removing
                     // the last handler leaves the field null.
-                    PropertyChangedEventHandler cmb = (PropertyChangedEventHandler)Delegate.Remove(prp, value);
-                    current = global::System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref propertyChanged, cmb, prp);
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref propertyChanged, updated, previous);
                 }
-                while (!ReferenceEquals(current, prp));
+                while (!ReferenceEquals(current, previous));
             }
         }
 
@@ -321,7 +321,7 @@ namespace SM500Lib
             PropertyChangedEventHandler handler = propertyChanged;
             if (handler != null)
             {
-                handler(this, new PropertyChangedEventArgs(propertyName: propertyName));
+                handler(this, new PropertyChangedEventArgs(propertyName));
             }
         }
     }

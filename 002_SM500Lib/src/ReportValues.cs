@@ -9,7 +9,7 @@ namespace SM500Lib
 	/// Writing a value leaves its flag as it was, so callers must set both. A new instance reports
 	/// every value as 0 with its flag false.
 	/// </summary>
-	[global::System.Serializable]
+	[Serializable]
 	public class ReportValues : INotifyPropertyChanged
 	{
 		/// <summary>
@@ -23,30 +23,30 @@ namespace SM500Lib
 			add
 			{
 				PropertyChangedEventHandler current = propertyChanged;
-				PropertyChangedEventHandler prp;
+				PropertyChangedEventHandler previous;
 				do
 				{
-					prp = current;
-					PropertyChangedEventHandler cmb = (PropertyChangedEventHandler)Delegate.Combine(prp, value);
-					// A mismatch between current and prp means another thread published a list
+					previous = current;
+					PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
+					// A mismatch between current and previous means another thread published a list
 					// first. The combine is then redone on that newer list.
-					current = global::System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref propertyChanged, cmb, prp);
+					current = System.Threading.Interlocked.CompareExchange(ref propertyChanged, updated, previous);
 				}
-				while (!ReferenceEquals(current, prp));
+				while (!ReferenceEquals(current, previous));
 			}
 			remove
 			{
 				PropertyChangedEventHandler current = propertyChanged;
-				PropertyChangedEventHandler prp;
+				PropertyChangedEventHandler previous;
 				do
 				{
-					prp = current;
+					previous = current;
 					// Removing an absent handler changes nothing. Removing the last one sets the
 					// field to null, which Notify treats as no listeners.
-					PropertyChangedEventHandler cmb = (PropertyChangedEventHandler)Delegate.Remove(prp, value);
-					current = global::System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref propertyChanged, cmb, prp);
+					PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
+					current = System.Threading.Interlocked.CompareExchange(ref propertyChanged, updated, previous);
 				}
-				while (!ReferenceEquals(current, prp));
+				while (!ReferenceEquals(current, previous));
 			}
 		}
 
