@@ -491,7 +491,7 @@ namespace StandardMeasurementControl
                     // Bit 4 of Status (mask 16), together with flow above 1 and PWM above 10, is
                     // taken as sampling started. The goto lets the same sample also run the
                     // stabilisation step, so the timer shows 00:00:00 at once.
-                    if ((Device_Measurement_Values.Status & (1U << 4)) == 16 && Device_Measurement_Values.flow > 1 && Device_Measurement_Values.PWM > 10) // check if sampling started
+                    if ((Device_Measurement_Values.Status & (uint)SM500_Flags.sampling_started) != 0 && Device_Measurement_Values.flow > 1 && Device_Measurement_Values.PWM > 10) // check if sampling started
                     {
                         tbDisplayTime.Text = Application.Current.Resources["timeTitle_Stab"].ToString();
                         m_StabilizationStartTime = timestamp;
@@ -501,7 +501,7 @@ namespace StandardMeasurementControl
 
                         goto case DeviceState.Stabilization;
                     }
-                    else if ((Device_Measurement_Values.Status & (1U << 18)) == 262144) // check if stabilization time already completed
+                    else if ((Device_Measurement_Values.Status & (uint)SM500_Flags.stabilization_complete) != 0) // check if stabilization time already completed
                     {
                         // Bit 18 (mask 262144) already set means stabilisation is complete, for
                         // example when Start is called while the instrument is mid-run.
@@ -518,7 +518,7 @@ namespace StandardMeasurementControl
                     // TimeSpan.Hours excludes whole days, so only the hours within a day appear.
                     btn_Time.Content = string.Format("{0:00}:{1:00}:{2:00}", m_StabTime.Hours, m_StabTime.Minutes, m_StabTime.Seconds);
 
-                    if ((Device_Measurement_Values.Status & (1U << 18)) == 262144) // check if stabilization time completed
+                    if ((Device_Measurement_Values.Status & (uint)SM500_Flags.stabilization_complete) != 0) // check if stabilization time completed
                     {
                         m_State = DeviceState.Stable;
 
@@ -539,26 +539,26 @@ namespace StandardMeasurementControl
                 case DeviceState.Stable:
                     // Bit 11 reports continuous mode. The command is sent again on every Stable
                     // sample until the status bit matches the setting.
-                    if (m_ContinuousMeasurement && (Device_Measurement_Values.Status & (1U << 11)) == 0) 
+                    if (m_ContinuousMeasurement && (Device_Measurement_Values.Status & (uint)SM500_Flags.continuous_mode) == 0) 
                     {
                         // Need to start continous mode
                         if (RequestCommand != null)
                         {
-                            RequestCommand(this, new InstrumentControlEventArgs(ControlCommand.continuous_measurement, (byte) 0x01));
+                            RequestCommand(this, new InstrumentControlEventArgs(ControlCommand.continuous_measurement, 0x01));
                         }
                     }
-                    else if (!m_ContinuousMeasurement && (Device_Measurement_Values.Status & (1U << 11)) != 0)
+                    else if (!m_ContinuousMeasurement && (Device_Measurement_Values.Status & (uint)SM500_Flags.continuous_mode) != 0)
                     {
                         // Need to stop continous mode
                         if (RequestCommand != null)
                         {
-                            RequestCommand(this, new InstrumentControlEventArgs(ControlCommand.continuous_measurement, (byte) 0x00));
+                            RequestCommand(this, new InstrumentControlEventArgs(ControlCommand.continuous_measurement, 0x00));
                         }
                     }
 
                     // Bit 5 (mask 32) means the instrument entered measurement mode. The
                     // measurement timer, logging and the report all start here.
-                    if ((Device_Measurement_Values.Status & (1U << 5)) == 32) // check if measurement mode was started
+                    if ((Device_Measurement_Values.Status & (uint)SM500_Flags.measurement_mode) != 0) // check if measurement mode was started
                     {
                         if (!m_LabMode)
                         {
@@ -588,7 +588,7 @@ namespace StandardMeasurementControl
 
                         goto case DeviceState.Measuring;
                     }
-                    else if ((Device_Measurement_Values.Status & (1U << 18)) == 0) // check if sampling stop
+                    else if ((Device_Measurement_Values.Status & (uint)SM500_Flags.stabilization_complete) == 0) // check if sampling stop
                     {
                         // Bit 18 dropping while Stable means sampling stopped before any
                         // measurement began.
@@ -603,7 +603,7 @@ namespace StandardMeasurementControl
 
                     // Ending only sets a flag. The chart and results still take this last sample,
                     // and the stop events fire after logging at the end of Process.
-                    if ((Device_Measurement_Values.Status & (1U << 5)) != 32) // check if measurement mode has ended
+                    if ((Device_Measurement_Values.Status & (uint)SM500_Flags.measurement_mode) == 0) // check if measurement mode has ended
                     {
                         if (!m_HasMeasurementEnded)
                         {
@@ -660,7 +660,7 @@ namespace StandardMeasurementControl
                 // handler sets nothing, the value left from the last call stays in the field.
                 CON_Request(this, new ValueRequestEventArgs(param_values));
 
-                Device_Calc_Values.CON = (double)m_Temp_CON;
+                Device_Calc_Values.CON = m_Temp_CON;
 
                 param_values = new double[2] { m_CO_Average, m_O2_Average };
                 // This is a second pass through the same fit, using the running averages. It
@@ -676,7 +676,7 @@ namespace StandardMeasurementControl
                 // both CON_AVG and ErwU_CON, so these three requests cannot be reordered.
                 ErwU_CON_Request(this, new ValueRequestEventArgs(param_values));
 
-                Device_Calc_Values.ErwU_CON = (double)m_Temp_UCON;
+                Device_Calc_Values.ErwU_CON = m_Temp_UCON;
 
                 param_values = new double[2] { Device_Calc_Values.CON_AVG, Device_Calc_Values.ErwU_CON };
 
@@ -719,12 +719,12 @@ namespace StandardMeasurementControl
                 // The MST, MST_O2, CON, CO average and MST30 series are plotted divided by 1000.
                 // NaN or infinity is plotted as 0 so the line has a point for every sample.
                 if (CheckValue(Device_Calc_Values.MST))
-                    SeriesCollection[(int) ChartType.MST].Add((double) Device_Calc_Values.MST/1000);
+                    SeriesCollection[(int) ChartType.MST].Add(Device_Calc_Values.MST/1000);
                 else
                     SeriesCollection[(int) ChartType.MST].Add(0);
 
                 if (CheckValue(Device_Calc_Values.MST_O2))
-                    SeriesCollection[(int) ChartType.MST_O2].Add((double) Device_Calc_Values.MST_O2/1000);
+                    SeriesCollection[(int) ChartType.MST_O2].Add(Device_Calc_Values.MST_O2/1000);
                 else
                     SeriesCollection[(int) ChartType.MST_O2].Add(0);
 
@@ -732,16 +732,16 @@ namespace StandardMeasurementControl
                 SeriesCollection[(int)ChartType.COV].Add(Device_Measurement_Values.COH);
 
                 if (CheckValue(Device_Calc_Values.CON))
-                    SeriesCollection[(int) ChartType.CON].Add((double) Device_Calc_Values.CON/1000);
+                    SeriesCollection[(int) ChartType.CON].Add(Device_Calc_Values.CON/1000);
                 else
                     SeriesCollection[(int) ChartType.CON].Add(0);
 
                 if (CheckValue(Device_Calc_Values.CON_AVG))
                 {
-                    SeriesCollection[(int) ChartType.COV_Avg].Add((double) Math.Round(Device_Calc_Values.CON_AVG)/1000);
+                    SeriesCollection[(int) ChartType.COV_Avg].Add(Math.Round(Device_Calc_Values.CON_AVG)/1000);
                     // CON_AVG is shown divided by 1000 in g/m3, so 1234.6 appears as "1.235 g/m3".
                     // The chart rounds first, giving 1235 / 1000 = 1.235.
-                    btn_CON_Avg.Content = string.Format(m_CurrentCulture, "{0:0.000} g/m3", (double)Device_Calc_Values.CON_AVG / 1000);
+                    btn_CON_Avg.Content = string.Format(m_CurrentCulture, "{0:0.000} g/m3", Device_Calc_Values.CON_AVG / 1000);
                 }
                 else
                 {
@@ -780,7 +780,7 @@ namespace StandardMeasurementControl
                 Device_Calc_Values.MST30 = m_MST30_Value;
 
                 if (CheckValue(m_MST30_Value))
-                    SeriesCollection[(int) ChartType.MST30].Add((double) Math.Round(m_MST30_Value, 3)/1000);
+                    SeriesCollection[(int) ChartType.MST30].Add(Math.Round(m_MST30_Value, 3)/1000);
                 else
                     SeriesCollection[(int) ChartType.MST30].Add(0);
 
