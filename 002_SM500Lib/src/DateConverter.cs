@@ -31,8 +31,7 @@ namespace SM500Lib
                 seconds = System.Convert.ToInt64(value) - offset;
 
                 // calculate date for local time
-                DateTime stamp = DateTime.Parse("01.01.1970 00:00:00", System.Globalization.CultureInfo.InvariantCulture);
-                date = DateTime.FromFileTime((10000000 * seconds) + new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime());
+                date = DateTime.FromFileTime((TimeSpan.TicksPerSecond * seconds) + new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime());
             }
             catch
             {
@@ -60,7 +59,7 @@ namespace SM500Lib
             try
             {
                 date = System.Convert.ToDateTime(value);
-                seconds = (int)((date.ToFileTime() - new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime()) / 10000000) + offset;
+                seconds = (int)((date.ToFileTime() - new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime()) / TimeSpan.TicksPerSecond) + offset;
             }
             catch
             {

@@ -31,8 +31,7 @@ namespace SM500Lib
                 seconds = System.Convert.ToInt64(value) - offset;
 
                 // calculate date for local time
-                DateTime stamp = DateTime.Parse("01.01.1970 00:00:00", System.Globalization.CultureInfo.InvariantCulture);
-                date = DateTime.FromFileTime((10000000 * seconds) + new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime());
+                date = DateTime.FromFileTime((TimeSpan.TicksPerSecond * seconds) + new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime());
             }
             catch
             {
@@ -84,7 +83,7 @@ namespace SM500Lib
                 seconds = System.Convert.ToInt64(value) - offset;
 
                 // calculate date for local time
-                date = DateTime.FromFileTime((10000000 * seconds) + new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime());
+                date = DateTime.FromFileTime((TimeSpan.TicksPerSecond * seconds) + new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime());
             }
             catch
             {
@@ -115,8 +114,8 @@ namespace SM500Lib
                     filetime = ((DateTime)value).ToFileTime();          // the filetime contains daylight saving time
                     datetime = new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime();
                     filetime -= datetime;
-                    spantime = checked((UInt32)(filetime / 10000000));
-                    date = DateTime.FromFileTime(10000000L * spantime + datetime);     // the local date, correct offset from above
+                    spantime = checked((UInt32)(filetime / TimeSpan.TicksPerSecond));
+                    date = DateTime.FromFileTime(TimeSpan.TicksPerSecond * spantime + datetime);     // the local date, correct offset from above
                     if (date.IsDaylightSavingTime())
                     {
                        spantime += 3600; // remove daylight stuff
@@ -136,8 +135,8 @@ namespace SM500Lib
                     filetime = DateTime.Parse((string)value).ToFileTime();          // the filetime contains daylight saving time
                     datetime = new DateTime(2000, 1, 1, 0, 0, 0).ToFileTime();
                     filetime -= datetime;
-                    spantime = checked((UInt32)(filetime / 10000000));
-                    date = DateTime.FromFileTime(10000000L * spantime + datetime);     // the local date, correct offset from above
+                    spantime = checked((UInt32)(filetime / TimeSpan.TicksPerSecond));
+                    date = DateTime.FromFileTime(TimeSpan.TicksPerSecond * spantime + datetime);     // the local date, correct offset from above
                     if (date.IsDaylightSavingTime())
                     {
                         spantime += 3600; // remove daylight stuff
