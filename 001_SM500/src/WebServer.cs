@@ -295,7 +295,7 @@ namespace SM500
           measResponse = measResponse + ValueTable[i] + "|";
         }
       }
-      catch(Exception ex)
+      catch(Exception)
       { } // preven exceptions caused when replacing values, just show what we have
 
       // remove last |
@@ -325,7 +325,7 @@ namespace SM500
           HttpResponse = doc;
         }
       }
-      catch(Exception ex)
+      catch(Exception)
       {
         doc = HttpResponse;
       }
@@ -478,7 +478,7 @@ namespace SM500
           HttpResponse = doc;
         }
       }
-      catch(Exception ex)
+      catch(Exception)
       {
         // do nothing just send table as is
         doc = HttpResponse;

@@ -33,10 +33,10 @@ namespace SM500Lib
                     string[] strings = parameter.ToString().Split(':');
                     if (strings.Length > 0)
                     {
-                        format = strings[0].ToString();
+                        format = strings[0];
                         if (strings.Length > 1)
                         {
-                            param = strings[1].ToString();
+                            param = strings[1];
                         }
                     }
                 }

@@ -42,10 +42,10 @@ namespace SM500Lib
                 string[] strings = szParameter.Split(':');
                 if (strings.Length > 0)
                 {
-                    format = strings[0].ToString();
+                    format = strings[0];
                     if (strings.Length > 1)
                     {
-                        param = strings[1].ToString();
+                        param = strings[1];
                     }
                 }
             }
@@ -81,7 +81,7 @@ namespace SM500Lib
                 }
 
                 double wert = System.Convert.ToDouble(value, culture);
-                return (double)(wert * faktor);
+                return wert * faktor;
 
             }
             catch (Exception)
