@@ -8,16 +8,16 @@ namespace StandardMeasurementControl
         MST_O2,
         O2,
         O2_Avg,
-        COV,//смесь
+        COV,//CO as measured (COH)
         COV_Avg,
-        CON,//концентратометр
-        PD,//перепад
-        TA,//атмосферное давление
+        CON,//CO from the host's fit (CalcValues.CON)
+        PD,//differential pressure
+        TA,//temperature in °C
         Flow,
         PWM,
         Frequency,
-        TS,//температура
-        TF,//температура факела
-        PAbs,//Абсолютное давление
+        TS,//socket temperature
+        TF,//filter temperature
+        PAbs,//absolute pressure
     }
 }
