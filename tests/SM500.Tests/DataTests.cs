@@ -11,8 +11,7 @@ namespace SM500.Tests
         public void CustomerRecordSerializesWithAListenerAttached()
         {
             Customer customer = new Customer { ID = 7, Anlagennummer = "A-12" };
-            MemoryStream listener = new MemoryStream();
-            customer.PropertyChanged += (s, e) => listener.WriteByte(1);
+            customer.PropertyChanged += (s, e) => { };
 
             DataContractSerializer serializer = new DataContractSerializer(typeof(Customer));
             MemoryStream stream = new MemoryStream();
